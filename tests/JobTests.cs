@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -65,9 +63,7 @@ public class JobTests
 			Assert.Equal(Runs(x => answer[x, i]), Hint(n => (-n, i)));           // row i, leftwards
 			Assert.Equal(Runs(y => answer[i, 6 - y]), Hint(n => (i, 6 + n)));    // column i, upwards
 		}
-		List<List<int>> rows = HintUtil.GenerateRowHints(answer, 7), columns = HintUtil.GenerateColumnHints(answer, 7);
-		Assert.Equal(1, typeof(Board).GetMethod("CountSolutions", System.Reflection.BindingFlags.Instance
-			| System.Reflection.BindingFlags.NonPublic).Invoke(GameBoard, new object[] { rows, columns }));
+		Assert.Equal(1, Solutions(GameBoard, answer));
 		NewGame();
 		Assert.Equal(answer, Answer());
 	}

@@ -30,6 +30,11 @@ static class Play
 	public static int[,] Answer() =>
 		(int[,])typeof(Board).GetField("answerBoard", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GameBoard);
 
+	// Board's own count of the boards that give this answer's hints.
+	public static int Solutions(Board board, int[,] answer) =>
+		(int)typeof(Board).GetMethod("CountSolutions", BindingFlags.Instance | BindingFlags.NonPublic)
+			.Invoke(board, new object[] { HintUtil.GenerateRowHints(answer, 7), HintUtil.GenerateColumnHints(answer, 7) });
+
 	// Cells (x, y) whose answer is filled (1) or empty (0).
 	public static List<(int x, int y)> Cells(int answer)
 	{

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -42,10 +40,8 @@ public class RuleTests
 	{
 		Host.Load("Title");
 		Board board = new GameObject("Board").AddComponent<Board>();
-		int Solutions(int[,] answer) => (int)typeof(Board).GetMethod("CountSolutions", BindingFlags.Instance | BindingFlags.NonPublic)
-			.Invoke(board, new object[] { HintUtil.GenerateRowHints(answer, 7), HintUtil.GenerateColumnHints(answer, 7) });
-		Assert.Equal(1, Solutions(Drawn(Enumerable.Repeat("#######", 7).ToArray())));
-		Assert.Equal(2, Solutions(Drawn(".......", ".......", ".......", ".......", ".......", ".#.....", "#......")));
+		Assert.Equal(1, Solutions(board, Drawn(Enumerable.Repeat("#######", 7).ToArray())));
+		Assert.Equal(2, Solutions(board, Drawn(".......", ".......", ".......", ".......", ".......", ".#.....", "#......")));
 	}
 
 	[Fact]
