@@ -237,17 +237,17 @@ public class Board : MonoBehaviour
         if (Input.GetMouseButtonDown(0) && !showAnswer)
         {
             Fill();
-            HandLeftClick();
+            HandleLeftClick();
         }
         if (Input.GetMouseButtonDown(1) && !showAnswer)
         {
             XMark();
-            HandRightClick();
+            HandleRightClick();
 
         }
     }
 
-    private void HandLeftClick()
+    private void HandleLeftClick()
     {
             Vector3 worldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             Vector3Int cellPosition = tilemap.WorldToCell(worldPoint);
@@ -277,7 +277,7 @@ public class Board : MonoBehaviour
  
             }
     }
-    private void HandRightClick()
+    private void HandleRightClick()
     {
             Vector3 worldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             Vector3Int cellPosition = tilemap.WorldToCell(worldPoint);
