@@ -32,8 +32,6 @@ public class ShareTextCopy : MonoBehaviour
 			Debug.Log("filledPercentPerSecond: " + FilledPercentPerSecond.ToString());
 			string Ranking = RankCheck(FilledPercentPerSecond);
 			string Life = LifeCount();
-			minu = (int) minu;
-			seco = (int) seco;
 			string newline = "\r\n";
 			
 
