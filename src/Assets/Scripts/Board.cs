@@ -172,7 +172,7 @@ public class Board : MonoBehaviour
         for (int i = 0; i < size; i++)
         {
             List<int> hint = colHints[i];
-            List<int> columnSums = new List<int>();
+            List<int> columnBlocks = new List<int>();
             int blockLength = 0;
 
             for (int j = 0; j < size; j++)
@@ -183,22 +183,22 @@ public class Board : MonoBehaviour
                 }
                 else if (blockLength > 0)
                 {
-                    columnSums.Add(blockLength);
+                    columnBlocks.Add(blockLength);
                     blockLength = 0;
                 }
             }
             if (blockLength > 0)
             {
-                columnSums.Add(blockLength);
+                columnBlocks.Add(blockLength);
             }
 
-            if (columnSums.Count != hint.Count)
+            if (columnBlocks.Count != hint.Count)
             {
                 return false;
             }
             for (int j = 0; j < hint.Count; j++)
             {
-                if (columnSums[j] != hint[j])
+                if (columnBlocks[j] != hint[j])
                 {
                     return false;
                 }
