@@ -405,11 +405,11 @@ public class Board : MonoBehaviour
     private void DrawHints(List<List<int>> rowHints, List<List<int>> colHints)
     {
         // 行のヒントを描画
-        List<List<int>> temp = new List<List<int>>(rowHints);
-        temp.Reverse();
+        List<List<int>> rowHintsFromBottom = new List<List<int>>(rowHints);
+        rowHintsFromBottom.Reverse();
         for (int y = 0; y < size; y++)
         {
-            List<int> rowHint = temp[y];
+            List<int> rowHint = rowHintsFromBottom[y];
             int hintIndex = 0;
             foreach (int hintNumber in rowHint.Reverse<int>())
             {
